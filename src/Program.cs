@@ -80,9 +80,7 @@ namespace checksum
                                 // the file and the hash object even if reading throws.
                                 using (FileStream md5_fstream = File.OpenRead(args[2]))
                                 {
-                                    // File digests are lowercased here already, so "/original" has
-                                    // no visible effect in file mode.
-                                    checksum = BitConverter.ToString(md5.ComputeHash(md5_fstream)).Replace("-", "").ToLowerInvariant();
+                                    checksum = BitConverter.ToString(md5.ComputeHash(md5_fstream)).Replace("-", "");
                                 }
                             }
                             break;
@@ -91,7 +89,7 @@ namespace checksum
                             {
                                 using (FileStream fs = File.OpenRead(args[2]))
                                 {
-                                    checksum = BitConverter.ToString(sha1.ComputeHash(fs)).Replace("-", "").ToLowerInvariant();
+                                    checksum = BitConverter.ToString(sha1.ComputeHash(fs)).Replace("-", "");
                                 }
                             }
                             break;
@@ -100,7 +98,7 @@ namespace checksum
                             {
                                 using (FileStream fs = File.OpenRead(args[2]))
                                 {
-                                    checksum = BitConverter.ToString(sha256.ComputeHash(fs)).Replace("-", "").ToLowerInvariant();
+                                    checksum = BitConverter.ToString(sha256.ComputeHash(fs)).Replace("-", "");
                                 }
                             }
                             break;
@@ -109,7 +107,7 @@ namespace checksum
                             {
                                 using (FileStream fs = File.OpenRead(args[2]))
                                 {
-                                    checksum = BitConverter.ToString(sha384.ComputeHash(fs)).Replace("-", "").ToLowerInvariant();
+                                    checksum = BitConverter.ToString(sha384.ComputeHash(fs)).Replace("-", "");
                                 }
                             }
                             break;
@@ -118,7 +116,7 @@ namespace checksum
                             {
                                 using (FileStream fs = File.OpenRead(args[2]))
                                 {
-                                    checksum = BitConverter.ToString(sha512.ComputeHash(fs)).Replace("-", "").ToLowerInvariant();
+                                    checksum = BitConverter.ToString(sha512.ComputeHash(fs)).Replace("-", "");
                                 }
                             }
                             break;
@@ -127,7 +125,7 @@ namespace checksum
                             {
                                 using (FileStream fs = File.OpenRead(args[2]))
                                 {
-                                    checksum = BitConverter.ToString(ripemd160.ComputeHash(fs)).Replace("-", "").ToLowerInvariant();
+                                    checksum = BitConverter.ToString(ripemd160.ComputeHash(fs)).Replace("-", "");
                                 }
                             }
                             break;

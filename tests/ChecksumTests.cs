@@ -70,6 +70,7 @@ namespace checksum.Tests
 
         [Theory]
         [InlineData("/string")]
+        [InlineData("/file")]
         public void OriginalKeepsUppercaseAndAnyOtherSwitchLowercases(string mode)
         {
             string value = mode == "/file" ? AbcFile() : "abc";
