@@ -59,7 +59,7 @@ namespace checksum
                             }
                             break;
                         default:
-                            break;
+                            throw new ArgumentException("unknown algorithm: " + args[0]);
                     }
                 }
                 else if (args[1].ToLower() == "/file")
@@ -130,8 +130,12 @@ namespace checksum
                             }
                             break;
                         default:
-                            break;
+                            throw new ArgumentException("unknown algorithm: " + args[0]);
                     }
+                }
+                else
+                {
+                    throw new ArgumentException("unknown mode: " + args[1]);
                 }
                 try
                 {
@@ -151,8 +155,8 @@ namespace checksum
                 }
                 catch
                 {
-                    // The algorithm name or mode matched no case, so the "unknown" placeholder is
-                    // what gets printed.
+                    // No fourth argument, or one other than "/original": the digest is printed in
+                    // lowercase.
                     Console.WriteLine(checksum.ToLower());
                 }
                 // Exit codes are part of the usage contract: 0 for success, 1 for a directory

@@ -99,20 +99,14 @@ namespace checksum.Tests
         [Theory]
         [InlineData("System.IndexOutOfRangeException")]
         [InlineData("System.IO.FileNotFoundException", "SHA1", "/file", "no such file")]
+        [InlineData("System.ArgumentException: unknown algorithm: CRC32", "CRC32", "/string", "abc")]
+        [InlineData("System.ArgumentException: unknown mode: /text", "MD5", "/text", "abc")]
         public void ErrorPrintsExceptionAndExitsWithTwo(string exception, params string[] args)
         {
             (string output, int exitCode) = Run(args);
             Assert.StartsWith(exception, output);
             Assert.EndsWith("unexpected error has occured\nsee 'checksum.exe /help'", output);
             Assert.Equal(2, exitCode);
-        }
-
-        [Theory]
-        [InlineData("CRC32", "/string")]
-        [InlineData("MD5", "/text")]
-        public void UnmatchedAlgorithmOrModePrintsUnknown(string algorithm, string mode)
-        {
-            Assert.Equal(("unknown", 0), Run(algorithm, mode, "abc"));
         }
     }
 }
