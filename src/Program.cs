@@ -11,7 +11,7 @@ namespace checksum
         {
             try
             {
-                string checksum = "unknown";
+                string checksum;
                 // With no second argument this throws before any hashing, and the outer catch
                 // takes over. A lone "/help" reaches the usage text this way.
                 if (args[1].ToLower() == "/string")
